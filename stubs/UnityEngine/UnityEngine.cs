@@ -215,7 +215,7 @@ public class Collision2D
 
 public class Rigidbody2D : Component
 {
-    public float drag = 1, angularDrag = 2;
+    const float drag = 1, angularDrag = 2;
     Vector2 velocity, force;
     float angularVelocity, torque;
     HashSet<Collider2D> touching = new HashSet<Collider2D>();
