@@ -97,8 +97,8 @@ public class LevelController : MonoBehaviour
             {
                 camera.orthographicSize -= Time.deltaTime;
                 if(camera.GetComponent<CameraController>() != null) camera.GetComponent<CameraController>().y_adjust *= 0.99f;
-                Color temp = GameObject.Find("Fade").GetComponent<Image>().color;
-                GameObject.Find("Fade").GetComponent<Image>().color = new Color(temp.r, temp.g, temp.b, temp.a + Time.deltaTime);
+                Color fc = GameObject.Find("Fade").GetComponent<Image>().color;
+                GameObject.Find("Fade").GetComponent<Image>().color = new Color(fc.r, fc.g, fc.b, fc.a + Time.deltaTime);
             }
             else{
                 SceneManager.LoadScene(next_scene);
